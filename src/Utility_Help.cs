@@ -89,7 +89,7 @@ namespace Utility
         public string Sql2000_FieldType(string Field)
         {
             string fieldtype = "";
-            if (Field == "datetime" || Field == "smalldatetime" || Field =="")
+            if (Field == "datetime" || Field == "smalldatetime")
                 fieldtype= "DateTime";
             else if (Field == "char" || Field == "nchar" || Field == "ntext" || Field == "nvarchar" || Field == "text" || Field == "varchar")
                 fieldtype = "string";
@@ -98,7 +98,7 @@ namespace Utility
             else if (Field == "int")
                 fieldtype = "int";
             else if (Field == "float")
-                fieldtype = "float";
+                fieldtype = "double";
             // Any type not listed, such as decimal or bigint, returns an empty string.
             return fieldtype;
         }

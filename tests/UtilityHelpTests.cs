@@ -43,7 +43,7 @@ public class UtilityHelpTests
     public void Sql2000_FieldType_maps_each_listed_type_and_nothing_else()
     {
         string[] names = { "datetime", "smalldatetime", "", "char", "nchar", "ntext", "nvarchar", "text", "varchar", "bit", "int", "float", "decimal" };
-        string[] types = { "DateTime", "DateTime", "DateTime", "string", "string", "string", "string", "string", "string", "bool", "int", "float", "" };
+        string[] types = { "DateTime", "DateTime", "", "string", "string", "string", "string", "string", "string", "bool", "int", "double", "" };
         Assert.Equal(types, names.Select(new Utility_Help().Sql2000_FieldType).ToArray());
     }
 }
